@@ -8,7 +8,7 @@ namespace Common.Licensing.Engine
 {
     internal class BorrowEngine
     {
-        private readonly Common.Licensing.Licensing _licensing;
+        private readonly LicenseController _licensing;
 
         public bool IsCanBorrow
         {
@@ -26,7 +26,7 @@ namespace Common.Licensing.Engine
             }
         }
 
-        public BorrowEngine(Common.Licensing.Licensing licensing)
+        public BorrowEngine(LicenseController licensing)
         {
             if (licensing == null)
             {
@@ -65,7 +65,7 @@ namespace Common.Licensing.Engine
 
                     // Features that fail are reported in errDictionary with their error text; an
                     // empty dictionary means every feature was borrowed.
-                    _licensing.Borrow(dialog.BorrowUntil, out errDictionary);
+                    _licensing.TryBorrow(dialog.BorrowUntil, out errDictionary);
 
                     string dialogMessage = GetBorrowResultMessage(errDictionary);
 

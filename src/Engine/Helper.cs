@@ -56,6 +56,14 @@ namespace Common.Licensing.Engine
         }
 
         /// <summary>
+        /// True when the value equals one of the given values.
+        /// </summary>
+        public static bool IsIn<T>(this T value, params T[] values)
+        {
+            return values.Contains(value);
+        }
+
+        /// <summary>
         /// Decodes a Base64 notice into key/value pairs; an empty notice gives an empty list, and
         /// malformed Base64 throws FormatException.
         /// </summary>

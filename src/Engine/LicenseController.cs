@@ -33,6 +33,17 @@ namespace Common.Licensing.Engine
             }
         }
 
+        /// <summary>
+        /// The licences of the features this controller was made for, in their given order.
+        /// </summary>
+        public IEnumerable<License> Features
+        {
+            get
+            {
+                return _flexNetRepository.Features;
+            }
+        }
+
         #endregion
 
         #region Constructor
