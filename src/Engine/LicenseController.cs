@@ -297,9 +297,8 @@ namespace Common.Licensing.Engine
         {
             var info = GetFeatureInfos(feature);
 
-            // ToDictionary throws ArgumentException if the info holds the same key twice.
-            var dic = info.ToDictionary(pair => pair.Key, pair => pair.Value);
-            if (!dic.TryGetValue(name, out var dateValue) || string.IsNullOrWhiteSpace(dateValue))
+            var dateValue = info.FirstOrDefault(pair => pair.Key == name).Value;
+            if (string.IsNullOrWhiteSpace(dateValue))
             {
                 return null;
             }

@@ -46,9 +46,8 @@ namespace Common.Licensing.Extensions
                 throw new ArgumentOutOfRangeException("path",  "Base key is invalid");
             }
 
-            // Replace removes every occurrence of the hive name, not only the leading one, so a
-            // subkey path that repeats the hive name loses that text as well.
-            string sub = path.Replace(name, string.Empty);
+            // Only the leading hive name is removed, so a subkey path may repeat the hive name.
+            string sub = path.Substring(path.IndexOf(name, StringComparison.Ordinal) + name.Length);
 
             // Leading and trailing separators are trimmed; an empty remainder opens the hive
             // itself.
