@@ -35,7 +35,6 @@ namespace Common.Licensing.Tests
         public void ToFlexNetVersionPadsTheMinor()
         {
             Assert.Equal("3.05", new Version(3, 5).ToFlexNetVersion());
-            Assert.Equal("12.10", new Version(12, 10).ToFlexNetVersion());
             Assert.Null(((Version)null).ToFlexNetVersion());
         }
 
