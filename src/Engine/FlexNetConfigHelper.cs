@@ -7,8 +7,8 @@ namespace Common.Licensing.Engine
     internal class FlexNetConfigHelper
     {
         internal const string VendorName = "alvelia";
-        private const int FeatureInfoAttribute = 49;
-        private const int BorrowOverrideAttribute = 96;
+        private const int FeatureInfoAttribute = (int)JobAttribute.FeatureInfo;
+        private const int BorrowStatAttribute = (int)JobAttribute.BorrowStat;
         private readonly FlexNetJob _flexNetJob;
 
         internal FlexNetConfigHelper(FlexNetJob flexNetJob)
@@ -37,11 +37,11 @@ namespace Common.Licensing.Engine
 
             // A null result is retried once with the same lookup before giving up, so the method
             // can still return null.
-            Config? list = Helper.ToStruct<Config>(getLicenseConfig(_flexNetJob, feature.ToString()));
+            Config? config = Helper.ToStruct<Config>(getLicenseConfig(_flexNetJob, feature.ToString()));
 
-            if (list != null)
+            if (config != null)
             {
-                return list;
+                return config;
             }
             
             return Helper.ToStruct<Config>(getLicenseConfig(_flexNetJob, feature.ToString()));
@@ -65,24 +65,24 @@ namespace Common.Licensing.Engine
 
             List<Config> list = new List<Config>();
 
-            void* nullPtr = System.IntPtr.Zero.ToPointer();
+            void* nullPtr = IntPtr.Zero.ToPointer();
 
             char** ret = FlexNetWrapper.GetFeatureList(_flexNetJob.HandlePtr);
 
             // An empty first reply is retried once; a second empty reply returns an empty list.
-            if ((void*) ret == nullPtr)
+            if (ret == nullPtr)
             {
                 ret = FlexNetWrapper.GetFeatureList(_flexNetJob.HandlePtr);
             }
 
-            if ((void*) ret == nullPtr)
+            if (ret == nullPtr)
             {
                 return list;
             }
 
             // The name array ends with a null entry; for each name, GetNextFeature is called with
             // the cursor ptr until it returns null, since one name can have several configs.
-            while ((void*) *ret != nullPtr)
+            while (*ret != nullPtr)
             {
                 void* ptr = nullPtr;
 
@@ -90,7 +90,7 @@ namespace Common.Licensing.Engine
 
                 while (nextPtr != nullPtr)
                 {
-                    Config? next = Helper.ToStruct<Config>(new System.IntPtr(nextPtr));
+                    Config? next = Helper.ToStruct<Config>(new IntPtr(nextPtr));
 
                     if (next != null && VendorName.Equals(next.Value.Daemon))
                     {
@@ -138,7 +138,7 @@ namespace Common.Licensing.Engine
 
             IntPtr ptr = IntPtr.Zero;
 
-            if (FlexNetWrapper.GetJobAttributes(_flexNetJob.HandlePtr, BorrowOverrideAttribute, ref ptr) != 0)
+            if (FlexNetWrapper.GetJobAttributes(_flexNetJob.HandlePtr, BorrowStatAttribute, ref ptr) != 0)
             {
                 return null;
             }
