@@ -25,7 +25,7 @@ namespace Common.Licensing.Objects
         /// <summary>
         /// The four entries match MaxSigns.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)] public VendorcodePubKeyInfo[] pukeyinfo;
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = MaxSigns)] public VendorcodePubKeyInfo[] PubKeyInfo;
     }
 
     internal struct VendorcodePubKeyInfo
