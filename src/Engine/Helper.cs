@@ -22,8 +22,7 @@ namespace Common.Licensing.Engine
 
             if (!ptr.Equals(IntPtr.Zero))
             {
-                var obj = Marshal.PtrToStructure(ptr, typeof(T));
-                result = (T)obj;
+                result = (T)Marshal.PtrToStructure(ptr, typeof(T));
             }
 
             return result;

@@ -102,8 +102,7 @@ namespace Common.Licensing.Engine
         /// </summary>
         public void TryCheckOut()
         {
-            Dictionary<Feature, string> errDic;
-            _flexNetRepository.TryCheckout(out errDic);
+            _flexNetRepository.TryCheckout(out _);
         }
 
         public void TryCheckOut(out Dictionary<Feature, string> errDictionary)
@@ -220,14 +219,14 @@ namespace Common.Licensing.Engine
         }
 
         /// <summary>
-        /// A missing or unparsable AnyProject value counts as false, since TryParse leaves v false.
+        /// A missing or unparsable AnyProject value counts as false, since TryParse leaves isAnyProject false.
         /// </summary>
         private bool IsAnyProject(Feature feature)
         {
-            var ap = GetFeatureInfos(feature).FirstOrDefault(f => f.Key == AdditionalInfoConstants.AnyProjectKey);
-            bool.TryParse(ap.Value, out var v);
+            var anyProject = GetFeatureInfos(feature).FirstOrDefault(f => f.Key == AdditionalInfoConstants.AnyProjectKey);
+            bool.TryParse(anyProject.Value, out var isAnyProject);
 
-            return v;
+            return isAnyProject;
         }
 
         public bool IsEvaluation()
@@ -245,10 +244,10 @@ namespace Common.Licensing.Engine
                 return false;
             }
 
-            var e = GetFeatureInfos(feature).FirstOrDefault(f => f.Key == AdditionalInfoConstants.EvaluationKey);
-            bool.TryParse(e.Value, out var v);
+            var evaluation = GetFeatureInfos(feature).FirstOrDefault(f => f.Key == AdditionalInfoConstants.EvaluationKey);
+            bool.TryParse(evaluation.Value, out var isEvaluation);
 
-            return v;
+            return isEvaluation;
         }
 
         public DateTime? GetExpirationDate(Feature feature)
